@@ -94,9 +94,8 @@ public class player : MonoBehaviour
 
     IEnumerator FadeScene()
     {
-        // Rooms 0 to 8 fade out and in again; room 9 goes to the goal. A step of 2 over 130 frames
-        // brings alpha to 260, which the byte wraps, so the fade-in loop uses an absolute value
-        // instead.
+        // Rooms 0 to 8 fade out and in again; room 9 goes to the goal. Where alpha is set as a byte,
+        // i * 2 stops at 254 so that it never wraps past 255.
         if (roomNumber <= 8)
         {
             stopFade = true;
@@ -126,7 +125,7 @@ public class player : MonoBehaviour
             // back is cleared while the screen is still dark, before the player can move again.
             back = false;
 
-            for (int i = 130; i > 0; i--)
+            for (int i = 127; i > 0; i--)
             {
                 fade.color = new Color32(0, 0, 0, (byte)(i * 2));
                 yield return null;
@@ -139,7 +138,7 @@ public class player : MonoBehaviour
         {
             stopFade = true;
 
-            for (int i = 0; i < 130; i++)
+            for (int i = 0; i < 128; i++)
             {
                 fade.color = new Color32(0, 0, 0, (byte)(i * 2));
                 yield return null;
@@ -151,8 +150,9 @@ public class player : MonoBehaviour
             goalBG.SetActive(true);
 
             yield return new WaitForSeconds(1);
+            back = false;
 
-            for (int i = 130; i > 0; i--)
+            for (int i = 127; i > 0; i--)
             {
                 fade.color = new Color32(0, 0, 0, (byte)(i * 2));
                 yield return null;
@@ -166,7 +166,7 @@ public class player : MonoBehaviour
     {
         stopFade = true;
 
-        for (int i = 0; i < 130; i++)
+        for (int i = 0; i < 128; i++)
         {
             fade.color = new Color32(255, 255, 255, (byte)(i * 2));
             yield return null;
@@ -186,12 +186,12 @@ public class player : MonoBehaviour
     }
 
     /// <summary>
-    /// This runs every frame while touching the exit, so GoalFade can start more than once before
-    /// the scene loads.
+    /// This runs every frame while touching the exit; stopFade lets GoalFade start only once, as the
+    /// room triggers in Update do.
     /// </summary>
     void OnTriggerStay2D(Collider2D collision)
     {
-        if (collision.gameObject.CompareTag("exit"))
+        if (collision.gameObject.CompareTag("exit") && !stopFade)
         {
             Debug.Log("t");
             StartCoroutine(GoalFade());
