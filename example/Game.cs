@@ -56,6 +56,16 @@ public static class Game
             + (SceneManager.loaded == null ? "" : ", scene " + SceneManager.loaded);
     }
 
+    // Holds a key (or none) that many frames, or until a scene loads.
+    public static void Hold(KeyCode? key, int frames)
+    {
+        Input.held = key == null ? new() : new() { key.Value };
+        for (int i = 0; i < frames && SceneManager.loaded == null; i++)
+        {
+            Engine.Frame();
+        }
+    }
+
     static void Main()
     {
         Build();
@@ -68,15 +78,7 @@ public static class Game
                 Console.WriteLine("expected a key (a, d or - for none) and a count of frames, as: d 60");
                 continue;
             }
-            Input.held.Clear();
-            if (words[0] != "-")
-            {
-                Input.held.Add(Enum.Parse<KeyCode>(words[0].ToUpper()));
-            }
-            for (int i = 0; i < frames && SceneManager.loaded == null; i++)
-            {
-                Engine.Frame();
-            }
+            Hold(words[0] == "-" ? null : Enum.Parse<KeyCode>(words[0].ToUpper()), frames);
             Console.WriteLine(Screen());
         }
     }

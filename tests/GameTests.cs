@@ -19,11 +19,10 @@ public class GameTests
     // Holds a key (or none) that many frames; returns the fade's alpha as shown each frame.
     static List<float> Hold(KeyCode? key, int frames)
     {
-        Input.held = key == null ? new() : new() { key.Value };
         var alphas = new List<float>();
         for (int i = 0; i < frames && SceneManager.loaded == null; i++)
         {
-            Engine.Frame();
+            Game.Hold(key, 1);
             alphas.Add(Math.Clamp(Game.Fade.color.a, 0, 1));
         }
         return alphas;
