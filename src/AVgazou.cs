@@ -76,10 +76,8 @@ public class AVgazou : MonoBehaviour
         }
 
         // In room 9 all pictures are hidden every frame, leaving the room free for the goal exit.
-        if (player.roomNumber == 9)
-        {
-            posSetActive();
-        }
+        // Elsewhere they are shown, as a run sent back from room 9 needs them again.
+        posSetActive(player.roomNumber != 9);
     }
 
     void posSetUp()
@@ -95,16 +93,16 @@ public class AVgazou : MonoBehaviour
         pos9.GetComponent<SpriteRenderer>().flipX = false;
     }
 
-    void posSetActive()
+    void posSetActive(bool active)
     {
-        pos1.SetActive(false);
-        pos2.SetActive(false);
-        pos3.SetActive(false);
-        pos4.SetActive(false);
-        pos5.SetActive(false);
-        pos6.SetActive(false);
-        pos7.SetActive(false);
-        pos8.SetActive(false);
-        pos9.SetActive(false);
+        pos1.SetActive(active);
+        pos2.SetActive(active);
+        pos3.SetActive(active);
+        pos4.SetActive(active);
+        pos5.SetActive(active);
+        pos6.SetActive(active);
+        pos7.SetActive(active);
+        pos8.SetActive(active);
+        pos9.SetActive(active);
     }
 }

@@ -59,7 +59,7 @@ public class player : MonoBehaviour
         // frame while the fade runs.
         if (transform.position.x >= 95 && !stopFade)
         {
-            if (AVgazou.rmd < 1)
+            if (AVgazou.rmd < 1 && roomNumber < 9)
             {
                 roomNumber++;
             }
@@ -74,7 +74,7 @@ public class player : MonoBehaviour
         // position at -5 cannot trigger it at once. It is right only when a picture is flipped.
         if (back && transform.position.x <= -5f && !stopFade)
         {
-            if (AVgazou.rmd > 0)
+            if (AVgazou.rmd > 0 && roomNumber < 9)
             {
                 roomNumber++;
             }
@@ -108,6 +108,8 @@ public class player : MonoBehaviour
             transform.position = new Vector3(-5, -0.75f);
             ExitSetUp();
             Exit[roomNumber].SetActive(true);
+            goalExit.SetActive(false);
+            goalBG.SetActive(false);
             force.flipX = false;
 
             // Room 0 always has nothing flipped, so a fresh start is never a trick room.

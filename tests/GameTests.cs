@@ -125,6 +125,11 @@ public class GameTests
         Assert.Equal(9, player.roomNumber);
         Assert.DoesNotContain(Game.Player.Exit, e => e.activeSelf);
         Assert.True(Game.Player.goalExit.activeSelf && Game.Player.goalBG.activeSelf && !Game.Picture(1).activeSelf);
+        // Leaving but by the goal exit starts a new run, with no goal and with the pictures.
+        AVgazou.rmd = 0;
+        TurnBack();
+        AssertRoom(0);
+        Assert.True(!Game.Player.goalExit.activeSelf && !Game.Player.goalBG.activeSelf && Game.Picture(1).activeSelf);
     }
 
     [Fact]
