@@ -11,7 +11,7 @@ public class player : MonoBehaviour
     public GameObject Fade;
     private Image fade;
     private Animator anim;
-    private SpriteRenderer force;
+    private SpriteRenderer sprite;
     private bool stopFade;
     public static int roomNumber;
     public GameObject[] Exit = new GameObject[9];
@@ -31,7 +31,7 @@ public class player : MonoBehaviour
 
         fade = Fade.GetComponent<Image>();
         anim = GetComponent<Animator>();
-        force = GetComponent<SpriteRenderer>();
+        sprite = GetComponent<SpriteRenderer>();
     }
 
 
@@ -40,13 +40,13 @@ public class player : MonoBehaviour
         if (Input.GetKey(KeyCode.D))
         {
             anim.SetBool("Move", true);
-            force.flipX = false;
+            sprite.flipX = false;
             transform.position += new Vector3(moveSped, 0);
         }
         else if (Input.GetKey(KeyCode.A))
         {
             anim.SetBool("Move", true);
-            force.flipX = true;
+            sprite.flipX = true;
             transform.position += new Vector3(-moveSped, 0);
         }
         else
@@ -110,7 +110,7 @@ public class player : MonoBehaviour
             Exit[roomNumber].SetActive(true);
             goalExit.SetActive(false);
             goalBG.SetActive(false);
-            force.flipX = false;
+            sprite.flipX = false;
 
             // Room 0 always has nothing flipped, so a fresh start is never a trick room.
             if (roomNumber != 0)
