@@ -1,4 +1,4 @@
-// A test a job of ../shared/jobs.md, played through the scripts in the start's scene. One class:
+// The game played through the scripts in the start's scene. One class:
 // xunit runs its tests one at a time, as the scripts' statics need.
 using System;
 using System.Collections.Generic;
